@@ -1,0 +1,12 @@
+namespace ElFinder.Connector.Responses
+{
+    public enum ContentType
+    {
+        Json
+    }
+
+    public abstract class Response
+    {
+        public abstract ContentType ContentType { get; }
+    }
+}
