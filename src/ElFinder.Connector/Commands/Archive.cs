@@ -71,7 +71,7 @@ namespace ElFinder.Connector.Commands
 
 			List<string> hpack = new List<string>();
 
-		   FileStream lias = File.Create(path + "\\" + fileName);
+		   FileStream lias = File.Create(Path.Combine(path, fileName));
 		   ZipOutputStream oZip = new ZipOutputStream(lias);
 		   try
 		   {
@@ -83,7 +83,7 @@ namespace ElFinder.Connector.Commands
 					file = relat;
 					FileInfo filPack = new FileInfo(file);
 
-					string relativaParent = filPack.DirectoryName.Replace(path, "").TrimStart('\\').Replace("\\", "/") + "/";
+					string relativaParent = filPack.DirectoryName.Replace(path, "").TrimStart(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/') + "/";
 
 					if (relativaParent.Length < 2)
 					   relativaParent = "";
@@ -116,7 +116,7 @@ namespace ElFinder.Connector.Commands
 			}
 
 		   Folder folder = new Folder(path);
-			return new ActionCompletedResponse { cwd = folder.Cwd, cdc = folder.Contents, select = new[] { DirectoryUtils.Hash(path + "\\" + fileName) } };
+			return new ActionCompletedResponse { cwd = folder.Cwd, cdc = folder.Contents, select = new[] { DirectoryUtils.Hash(Path.Combine(path, fileName)) } };
 		}
 		private bool CheckThumb(string filename)
 		{
@@ -141,7 +141,7 @@ namespace ElFinder.Connector.Commands
 			{
 				if (Directory.GetDirectories(Dir).Length == 0)
 				{
-					lstFiles.Add(Dir + "\\");
+					lstFiles.Add(Dir + Path.DirectorySeparatorChar);
 				}
 			}
 			foreach (string dirs in Directory.GetDirectories(Dir))

@@ -44,7 +44,7 @@ namespace ElFinder.Connector.Commands
             foreach (FileInfo fileInFolder in filesInFolder)
             {
                     string hash = DirectoryUtils.Hash(fileInFolder.FullName);
-                    string tmbfile = string.Format("{0}\\{1}.png", Configuration.Configuration.TmbDir, hash); //generate file name
+                    string tmbfile = Path.Combine(Configuration.Configuration.TmbDir, hash + ".png"); //generate file name
                     if (!File.Exists(tmbfile))
                     {
                         i++;
