@@ -46,8 +46,9 @@ namespace ElFinder.Connector.Tests
             File.WriteAllText(Path.Combine(docs, ".hidden"), "h");
             File.WriteAllText(beside, "b");
             string current = DirectoryUtils.Hash(this.root);
+            string targets = DirectoryUtils.Hash(docs) + "," + DirectoryUtils.Hash(beside);
 
-            ActionCompletedResponse response = (ActionCompletedResponse)new Archive(current, "zip", DirectoryUtils.Hash(docs) + "," + DirectoryUtils.Hash(beside)).Execute();
+            ActionCompletedResponse response = (ActionCompletedResponse)new Archive(current, "zip", targets).Execute();
 
             string zip = Path.Combine(this.root, "Archive1.zip");
             using (ZipFile file = new ZipFile(zip))
@@ -58,6 +59,7 @@ namespace ElFinder.Connector.Tests
             Assert.Contains(response.cdc, entry => ((Dictionary<string, object>)entry)["hash"].Equals(response.select.Single()));
             new Archive(current, "zip", DirectoryUtils.Hash(docs)).Execute();
             Assert.True(File.Exists(Path.Combine(this.root, "docs.zip")));
+            Assert.Equal(DirectoryUtils.Hash(Path.Combine(this.root, "Archive1 (2).zip")), ((ActionCompletedResponse)new Archive(current, "zip", targets).Execute()).select.Single());
         }
 
         [Fact]

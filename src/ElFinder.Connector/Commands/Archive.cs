@@ -53,6 +53,11 @@ namespace ElFinder.Connector.Commands
 			{
 				fileName = "Archive1.zip";
 			}
+			string name = Path.GetFileNameWithoutExtension(fileName);
+			for (int number = 2; File.Exists(Path.Combine(path, fileName)); number++)
+			{
+				fileName = name + " (" + number + ").zip";
+			}
 
 			List<string> files = new List<string>();
 			string file;
@@ -101,11 +106,9 @@ namespace ElFinder.Connector.Commands
 
 
 						FileStream teste = File.OpenRead(file);
-						byte[] buffer = new byte[int.Parse(teste.Length.ToString())];
-						teste.Read(buffer, 0, buffer.Length);
+						entpack.Size = teste.Length;
+						teste.CopyTo(oZip);
 						teste.Close();
-						entpack.Size = buffer.Length;
-					   oZip.Write(buffer, 0, buffer.Length);
 				}
 			}
 			finally

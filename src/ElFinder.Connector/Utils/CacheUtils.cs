@@ -13,7 +13,7 @@ namespace ElFinder.Connector.Utils
             if (Configuration.Configuration.CacheDuration == 0) return null;
             string cacheKey = cFinderPrefix + hash;
             Cache cache = System.Web.HttpContext.Current.Cache;
-            return cache.Get(cacheKey) != null ? cache.Get(cacheKey).ToString() : null;
+            return cache.Get(cacheKey)?.ToString();
         }
 
         public static void AddOrUpdateHashPath(string hash, string path)
@@ -25,7 +25,7 @@ namespace ElFinder.Connector.Utils
             {
                 if (cache.Get(cacheKey) != null)
                 {
-                    cache[cacheKey] = path;
+                    cache.Insert(cacheKey, path, null, DateTime.Now.AddMinutes(Configuration.Configuration.CacheDuration), Cache.NoSlidingExpiration);
                 }
                 else
                 {
