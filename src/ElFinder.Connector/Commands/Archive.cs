@@ -67,74 +67,73 @@ namespace ElFinder.Connector.Commands
 
 				if (File.Exists(file))
 				{
-					if (CheckThumb(file)) files.Add(file);
+					if (IsVisible(file)) files.Add(file);
 				}
 
 				if (Directory.Exists(file))
 				   files.AddRange(GetListFiles(file));
 			}
 
-			List<string> hpack = new List<string>();
+			List<string> folderEntries = new List<string>();
 
-		   FileStream lias = File.Create(Path.Combine(path, fileName));
-		   ZipOutputStream oZip = new ZipOutputStream(lias);
+		   FileStream archiveFile = File.Create(Path.Combine(path, fileName));
+		   ZipOutputStream oZip = new ZipOutputStream(archiveFile);
 		   try
 		   {
 			   oZip.SetLevel(9);
 
-				ZipEntry entpack;
-				foreach (string relat in files)
+				ZipEntry entry;
+				foreach (string filePath in files)
 				{
-					file = relat;
-					FileInfo filPack = new FileInfo(file);
+					FileInfo fileInfo = new FileInfo(filePath);
 
-					string relativaParent = filPack.DirectoryName.Replace(path, "").TrimStart(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/') + "/";
+					string relativeParent = fileInfo.DirectoryName.Replace(path, "").TrimStart(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/') + "/";
 
-					if (relativaParent.Length < 2)
-					   relativaParent = "";
+					if (relativeParent.Length < 2)
+					   relativeParent = "";
 
-					if (!string.IsNullOrEmpty(relativaParent) && !hpack.Contains(relativaParent))
+					if (!string.IsNullOrEmpty(relativeParent) && !folderEntries.Contains(relativeParent))
 					{
-						entpack = new ZipEntry(relativaParent);
-						oZip.PutNextEntry(entpack);
-						hpack.Add(relativaParent);
+						entry = new ZipEntry(relativeParent);
+						oZip.PutNextEntry(entry);
+						folderEntries.Add(relativeParent);
 					}
-					if (filPack.Name.Length == 0)
+					if (fileInfo.Name.Length == 0)
 						continue;
-						entpack = new ZipEntry(relativaParent + filPack.Name);
-						oZip.PutNextEntry(entpack);
+						entry = new ZipEntry(relativeParent + fileInfo.Name);
+						oZip.PutNextEntry(entry);
 
 
-						FileStream teste = File.OpenRead(file);
-						entpack.Size = teste.Length;
-						teste.CopyTo(oZip);
-						teste.Close();
+						FileStream input = File.OpenRead(filePath);
+						entry.Size = input.Length;
+						input.CopyTo(oZip);
+						input.Close();
 				}
 			}
 			finally
 			{
 			  oZip.IsStreamOwner = true;
 				oZip.Close();
-				 lias.Close();
+				 archiveFile.Close();
 			}
 
 		   Folder folder = new Folder(path);
 			return new ActionCompletedResponse { cwd = folder.Cwd, cdc = folder.Contents, select = new[] { DirectoryUtils.Hash(Path.Combine(path, fileName)) } };
 		}
-		private bool CheckThumb(string filename)
+		private bool IsVisible(string filename)
 		{
 			return !Utils.FileUtils.isHidden(new FileInfo(filename));
 		}
 
 
 		// Lista de Diretório
-		private IEnumerable<string> GetListFiles(string Dir)
+		private IEnumerable<string> GetListFiles(string directory)
 		{
 			List<string> lstFiles = new List<string>();
 			bool dirEmpty = true;
-			foreach (string file in Directory.GetFiles(Dir))
+			foreach (string file in Directory.GetFiles(directory))
 			{
-				if (CheckThumb(file))
+				if (IsVisible(file))
 				{
 					lstFiles.Add(file);
 					dirEmpty = false;
@@ -142,18 +141,18 @@ namespace ElFinder.Connector.Commands
 			}
 			if (dirEmpty == true)
 			{
-				if (Directory.GetDirectories(Dir).Length == 0)
+				if (Directory.GetDirectories(directory).Length == 0)
 				{
-					lstFiles.Add(Dir + Path.DirectorySeparatorChar);
+					lstFiles.Add(directory + Path.DirectorySeparatorChar);
 				}
 			}
-			foreach (string dirs in Directory.GetDirectories(Dir))
+			foreach (string subDirectory in Directory.GetDirectories(directory))
 			{
-				foreach (string obj in GetListFiles(dirs))
+				foreach (string item in GetListFiles(subDirectory))
 				{
-					if (CheckThumb(obj))
+					if (IsVisible(item))
 					{
-						lstFiles.Add(obj);
+						lstFiles.Add(item);
 					}
 				}
 			}
