@@ -25,7 +25,7 @@ namespace ElFinder.Connector.Commands
 			ThumbnailResponse thumbnail = new ThumbnailResponse();
 			thumbnail.current = this.Current;
 			thumbnail.tmb = false;
-			List<string> images = new System.Collections.Generic.List<string>();
+			List<string> images = new List<string>();
 
 			string listItemFormat = "'{0}' : '{1}'"; //hash: url
 
@@ -36,8 +36,6 @@ namespace ElFinder.Connector.Commands
             {
                 filesInFolder.AddRange(directory.GetFiles(type));
             }
-
-			int allFiles = filesInFolder.Count;
 
             int i = 0;
 
